@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using Microsoft.Win32;
 
@@ -29,6 +30,7 @@ namespace Chrono
         private bool _countDown;
 
         private MediaPlayer mediaPlayer = new MediaPlayer();
+        private Storyboard MyStoryBoard => (Storyboard)lblSleepTimer.Resources["MyStoryBoard"];
 
 
         public MainWindow()
