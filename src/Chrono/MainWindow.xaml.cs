@@ -156,14 +156,13 @@ namespace Chrono
         }
         
         /// <summary>
-        /// Non-numbers become "00" and values above the range are clamped to 59 or 23. Setting Text
-        /// here raises TextChanged again, which ends once the value is valid. Negative values are
-        /// not clamped.
+        /// Non-numbers and negative values become "00" and values above the range are clamped to 59
+        /// or 23. Setting Text here raises TextChanged again, which ends once the value is valid.
         /// </summary>
         private void CheckValueTextBox(TextBox textBox)
         {
             int value;
-            if (!int.TryParse(textBox.Text, out value))
+            if (!int.TryParse(textBox.Text, out value) || value < 0)
             {
                 textBox.Text = "00";
             }
@@ -306,7 +305,7 @@ namespace Chrono
             Properties.Settings.Default.Save();
 
             // Opened for writing because the value is set or deleted below.
-            RegistryKey reg = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+            using RegistryKey reg = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
             if (mnuStartWithWindows.IsChecked)
             {
                 if (!IsStartupItem())
@@ -327,7 +326,7 @@ namespace Chrono
 
         private bool IsStartupItem()
         {
-            RegistryKey reg = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+            using RegistryKey reg = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");
 
             if (reg?.GetValue("Chrono") == null)
             {
