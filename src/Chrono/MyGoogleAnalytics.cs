@@ -87,16 +87,16 @@ namespace Chrono
                 if (!IsZenleliaComputer())
                 {
 
-                    var rvm = new PlatformInfoProvider();
+                    var platformInfo = new PlatformInfoProvider();
 
-                    rvm.UserLanguage = CultureInfo.CurrentCulture.Name;
+                    platformInfo.UserLanguage = CultureInfo.CurrentCulture.Name;
                     var dim = new Dimensions((int)SystemParameters.WorkArea.Width, (int)SystemParameters.WorkArea.Height);
-                    rvm.ScreenResolution = dim;
-                    rvm.ViewPortResolution = dim;
+                    platformInfo.ScreenResolution = dim;
+                    platformInfo.ViewPortResolution = dim;
                     // The same MAC string serves as both client id and user id; it is null when no
                     // interface is up.
-                    rvm.AnonymousClientId = MyGoogleAnalytics.GetMacAddress();
-                    var tm = new GoogleAnalytics.Core.TrackerManager(rvm);
+                    platformInfo.AnonymousClientId = MyGoogleAnalytics.GetMacAddress();
+                    var tm = new GoogleAnalytics.Core.TrackerManager(platformInfo);
                     var tracker = tm.GetTracker(TrackerId);
                     tracker.AppName = AppName;
                     tracker.AppVersion = "Chrono " + GetRunningVersion();
