@@ -42,7 +42,7 @@ namespace Chrono
             {
                 mediaPlayer.Open(new Uri(audiofile));
             }
-            MyWindow.Title = $"Chrono v" + MyGoogleAnalytics.GetRunningVersion();
+            MyWindow.Title = "Chrono v" + MyGoogleAnalytics.GetRunningVersion();
             _clientGoogleId = Guid.NewGuid().ToString();
             txtHour.CaretBrush = new SolidColorBrush(Color.FromArgb(0, 0, 0, 0));
             txtMinute.CaretBrush = new SolidColorBrush(Color.FromArgb(0, 0, 0, 0));

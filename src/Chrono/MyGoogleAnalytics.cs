@@ -95,8 +95,8 @@ namespace Chrono
                     platformInfo.ViewPortResolution = dim;
                     // The same MAC string serves as both client id and user id; it is null when no
                     // interface is up.
-                    platformInfo.AnonymousClientId = MyGoogleAnalytics.GetMacAddress();
-                    var tm = new GoogleAnalytics.Core.TrackerManager(platformInfo);
+                    platformInfo.AnonymousClientId = GetMacAddress();
+                    var tm = new TrackerManager(platformInfo);
                     var tracker = tm.GetTracker(TrackerId);
                     tracker.AppName = AppName;
                     tracker.AppVersion = "Chrono " + GetRunningVersion();
